@@ -7,6 +7,7 @@ using System.Threading;
 using System.ComponentModel;
 using System.Linq;
 using System.Diagnostics;
+using System.Globalization;
 
 namespace SampleClient
 {
@@ -49,7 +50,7 @@ namespace SampleClient
                     {
                         // The response body must be a bare number such as "1.1"; anything else
                         // shows the error box with the raw response.
-                        float latestVersion = float.Parse(e.Result);
+                        float latestVersion = float.Parse(e.Result, CultureInfo.InvariantCulture);
                         if (latestVersion > VERSION)
                         {
                             MessageBoxResult res = System.Windows.MessageBox.Show("A newer version of this app is available!\r\nDo you want to open the downlaod page?",
